@@ -50,7 +50,7 @@ public class AITankController : MonoBehaviour
 			{
 				Vector3 botPos = _transform.position;
 				Vector3 targetPos = _model.player.transform.position;
-				if ((_model.player.transform.position - botPos).magnitude < (_model.transform.position - botPos).magnitude) 
+				if ((_model.player.transform.position - botPos).magnitude < (_model.IGDCBase.transform.position - botPos).magnitude) 
 				{
 					targetPos = _model.player.transform.position;
 				} 

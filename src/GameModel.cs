@@ -75,7 +75,7 @@ public class GameModel : MonoBehaviour {
 		}
 	}
 
-	public bool isWin = true;
+	public bool isWin = false;
 
 	void Update () {
 		if(Time.time - _lastSpawn > spawnRate){
