@@ -100,6 +100,16 @@ public static class Program
 		return Field (o, name).GetValue (o);
 	}
 
+	public static float Turret (Tank tank)
+	{
+		return ((GameObject)Get (tank, "_turret")).transform.eulerAngles.y;
+	}
+
+	public static float Torque (Tank tank, string side)
+	{
+		return ((List<WheelCollider>)Get (tank, side)) [0].motorTorque;
+	}
+
 	static FieldInfo Field (object o, string name)
 	{
 		return o.GetType ().GetField (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -113,8 +123,7 @@ public static class Program
 			return;
 		Console.Write ("lives {0}", model.lives);
 		if (model.player)
-			Console.Write (", turret {0:F1}, wheels {1:F1} {2:F1}", ((GameObject)Get (model.player, "_turret")).transform.eulerAngles.y,
-				((List<WheelCollider>)Get (model.player, "_leftWhels")) [0].motorTorque, ((List<WheelCollider>)Get (model.player, "_rightWhels")) [0].motorTorque);
+			Console.Write (", turret {0:F1}, wheels {1:F1} {2:F1}", Turret (model.player), Torque (model.player, "_leftWhels"), Torque (model.player, "_rightWhels"));
 		foreach (Tank enemy in model.enemyList)
 			Console.Write ("; enemy at {0}, lives {1}", enemy.transform.position, enemy.lives);
 		Console.WriteLine ();

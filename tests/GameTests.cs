@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -28,16 +27,6 @@ public class GameTests
 	{
 		for (int i = 0; i < frames; i++)
 			Application.Frame ();
-	}
-
-	static float Turret (Tank tank)
-	{
-		return ((GameObject)Program.Get (tank, "_turret")).transform.eulerAngles.y;
-	}
-
-	static float Torque (Tank tank, string side)
-	{
-		return ((List<WheelCollider>)Program.Get (tank, side)) [0].motorTorque;
 	}
 
 	static GameModel Game (int frames = 3)
@@ -117,11 +106,11 @@ public class GameTests
 		Run (30);
 		Input.axes ["Mouse X"] = 0;
 		Run (2);
-		Assert.Equal (Camera.mainCamera.transform.eulerAngles.y + 270, Turret (model.player), 1);
+		Assert.Equal (Camera.mainCamera.transform.eulerAngles.y + 270, Program.Turret (model.player), 1);
 		Input.axes ["Horizontal"] = 1;
 		Run (1);
-		Assert.Equal (150, Torque (model.player, "_leftWhels"));
-		Assert.Equal (-150, Torque (model.player, "_rightWhels"));
+		Assert.Equal (150, Program.Torque (model.player, "_leftWhels"));
+		Assert.Equal (-150, Program.Torque (model.player, "_rightWhels"));
 	}
 
 	[Fact]
@@ -133,12 +122,12 @@ public class GameTests
 		model.player.transform.position = new Vector3 (30, 0, -100);
 		Run (60);
 		Tank first = model.enemyList [0];
-		Assert.Equal (76, Turret (first), 0);
+		Assert.Equal (76, Program.Turret (first), 0);
 		Run (50);
-		Assert.Equal (90, Turret (model.enemyList [1]), 0);
+		Assert.Equal (90, Program.Turret (model.enemyList [1]), 0);
 		first.transform.rotation = Quaternion.Euler (0, (float)Program.Get (first.GetComponent<AITankController> (), "_targetBaseAngle") + 180, 0);
 		Run (1);
-		Assert.InRange (Torque (first, "_leftWhels"), -213, 213);
+		Assert.InRange (Program.Torque (first, "_leftWhels"), -213, 213);
 		first.GetComponent<Removable> ().Remove ();
 		Run (1);
 		Assert.DoesNotContain (first, model.enemyList);
