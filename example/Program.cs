@@ -88,7 +88,7 @@ public static class Program
 		Set (g.AddComponent<Removable> (), "_particelsPrefab", _explosion.GetComponent<ParticleSystem> (), "_audioSourcePrefab", _sound.GetComponent<AudioSource> ());
 	}
 
-	static object Set (object o, params object[] fields)
+	public static object Set (object o, params object[] fields)
 	{
 		for (int i = 0; i < fields.Length; i += 2)
 			Field (o, (string)fields [i]).SetValue (o, fields [i + 1]);

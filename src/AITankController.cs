@@ -71,7 +71,7 @@ public class AITankController : MonoBehaviour
 		_tank.RotateTover (_targetTurrelAngle, Time.fixedDeltaTime);
 		// The turn input is the step toward the heading, capped at 10° and divided by 10. For
 		// example, a 4° error gives 0.4.
-		_tank.Move (new Vector2 ((Mathf.MoveTowardsAngle (_transform.rotation.eulerAngles.y, _targetBaseAngle, 10)-_transform.rotation.eulerAngles.y)/10, _speed), Time.fixedDeltaTime);
+		_tank.Move (new Vector2 (Mathf.DeltaAngle (_transform.rotation.eulerAngles.y, Mathf.MoveTowardsAngle (_transform.rotation.eulerAngles.y, _targetBaseAngle, 10))/10, _speed), Time.fixedDeltaTime);
 	}
 
 	void OnDestroy ()

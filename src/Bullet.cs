@@ -33,6 +33,7 @@ public class Bullet : MonoBehaviour
 		if (Time.time - _startTime > _lifeTime) 
 		{
 			_remover.Remove ();
+			return;
 		}
 
 		RaycastHit hit;

@@ -16,7 +16,7 @@ public class GameGUI :MonoBehaviour
 	{
 		// The cursor is locked for aiming. A left click re-locks it only while the player has
 		// lives left.
-		if (Input.GetMouseButton (0) && _model.lives > 0) 
+		if (Input.GetMouseButton (0) && _model.lives >= 0) 
 		{
 			Screen.lockCursor = true;
 		}
@@ -27,8 +27,8 @@ public class GameGUI :MonoBehaviour
 		GUI.skin.box.fontSize = 40;
 		GUI.skin.button.fontSize = 20;
 		GUI.skin.box.normal.textColor = Color.white;
-		// The win screen takes priority. Otherwise, lives above zero show the counter, and zero or
-		// below shows game over.
+		// The win screen takes priority. Otherwise, lives of zero or more show the counter, and below
+		// zero shows game over.
 		if (_model.isWin) 
 		{
 			GUI.Box (new Rect (Screen.width / 2f - 250, Screen.height / 2f - 75, 500, 150), "Сongratulations");
@@ -39,7 +39,7 @@ public class GameGUI :MonoBehaviour
 		} 
 		else 
 		{
-			if (_model.lives > 0)
+			if (_model.lives >= 0)
 			{
 				GUI.skin.box.alignment = TextAnchor.MiddleCenter;
 				GUI.Box (new Rect (10, 10, 150, 80), new GUIContent("x"+_model.lives, icon));

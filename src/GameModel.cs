@@ -89,8 +89,9 @@ public class GameModel : MonoBehaviour {
 			_lastSpawn = Time.time;
 		}
 
-		// Win needs the spawn queue drained and every registered enemy unregistered.
-		if(_levels[level].enemies.Count == 0 && enemyList.Count == 0){
+		// Win needs the spawn queue drained and every registered enemy unregistered, and not a spawn
+		// this frame, as a new tank registers only in its Start.
+		if(_levels[level].enemies.Count == 0 && enemyList.Count == 0 && _lastSpawn < Time.time){
 			isWin= true;
 			Time.timeScale = 0;
 			Screen.lockCursor = false;

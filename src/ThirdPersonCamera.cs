@@ -18,9 +18,9 @@ public class ThirdPersonCamera : MonoBehaviour
 
 	void Start () 
 	{
-		// The offset from the scene setup is rotated each frame, so the follow distance stays
-		// fixed.
-		_offset = _target.transform.position - transform.position;	
+		// Only the follow distance comes from the scene setup; pitch and yaw come from _angle and
+		// the mouse.
+		_offset = new Vector3 (0, 0, (_target.transform.position - transform.position).magnitude);	
 	}
 	
 	void LateUpdate () 

@@ -58,11 +58,12 @@ public class GameTests
 	{
 		GameModel model = Game ();
 		Assert.Contains ("x5", GUI.drawn);
+		model.lives = 0;
 		Screen.lockCursor = false;
 		Program.Click (0, 0);
 		Assert.True (Screen.lockCursor);
-		model.lives = 0;
-		Screen.lockCursor = false;
+		Assert.Contains ("x0", GUI.drawn);
+		model.lives = -1;
 		Program.Click (0, 0);
 		Assert.False (Screen.lockCursor);
 		Assert.Contains ("Game over", GUI.drawn);
@@ -80,11 +81,10 @@ public class GameTests
 		Assert.Equal (new Vector3 (0, 0, 40), model.enemyList [0].transform.position);
 		Run (45);
 		Assert.Single (model.enemyList);
-		Run (10);
-		Assert.Equal (2, model.enemyList.Count);
 		model.enemyList [0].GetComponent<Removable> ().Remove ();
-		Run (2);
+		Run (10);
 		Assert.False (model.isWin);
+		Assert.Single (model.enemyList);
 		model.enemyList [0].GetComponent<Removable> ().Remove ();
 		Run (2);
 		Assert.True (model.isWin);
@@ -126,6 +126,10 @@ public class GameTests
 		Run (50);
 		Assert.Equal (90, Program.Turret (model.enemyList [1]), 0);
 		first.transform.rotation = Quaternion.Euler (0, (float)Program.Get (first.GetComponent<AITankController> (), "_targetBaseAngle") + 180, 0);
+		Run (1);
+		Assert.InRange (Program.Torque (first, "_leftWhels"), -213, 213);
+		Program.Set (first.GetComponent<AITankController> (), "_targetBaseAngle", -90f);
+		first.transform.rotation = Quaternion.Euler (0, -87, 0);
 		Run (1);
 		Assert.InRange (Program.Torque (first, "_leftWhels"), -213, 213);
 		first.GetComponent<Removable> ().Remove ();
@@ -207,6 +211,7 @@ public class GameTests
 		Run (1);
 		Assert.Equal (distance, (camera.position - player.position).magnitude, 3);
 		Assert.Equal (yaw + 3, camera.eulerAngles.y, 1);
+		Assert.Equal (50, camera.eulerAngles.x, 1);
 		Assert.Equal (50f, Program.Get (camera.GetComponent<ThirdPersonCamera> (), "_angle"));
 		Input.axes ["Mouse Y"] = 100;
 		Run (1);

@@ -152,9 +152,15 @@ namespace UnityEngine
 			return a + (b - a) * Clamp (t, 0, 1);
 		}
 
+		public static float DeltaAngle (float current, float target)
+		{
+			return ((target - current) % 360 + 540) % 360 - 180;
+		}
+
 		public static float MoveTowardsAngle (float current, float target, float maxDelta)
 		{
-			return current + Clamp (((target - current) % 360 + 540) % 360 - 180, -maxDelta, maxDelta);
+			float delta = DeltaAngle (current, target);
+			return delta > maxDelta || delta < -maxDelta ? current + Clamp (delta, -maxDelta, maxDelta) : target;
 		}
 	}
 }
