@@ -197,13 +197,12 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
-		public static readonly Color white = new Color { r = 1, g = 1, b = 1, a = 1 };
+		public static readonly Color white;
 	}
 
 	public enum TextAnchor
 	{
-		UpperLeft, MiddleCenter
+		MiddleCenter
 	}
 
 	public struct Rect
@@ -222,12 +221,10 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text;
-		public Texture image;
 
 		public GUIContent (string text, Texture image)
 		{
 			this.text = text;
-			this.image = image;
 		}
 	}
 
