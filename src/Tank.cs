@@ -93,11 +93,10 @@ public class Tank : MonoBehaviour
 		// example, dir (0.5, 1) with a maximum of 300 gives 600 left and 0 right.
 		float leftWheelRPM =  (dir.y + dir.x * 2)*_maxRPM;
 		float rightWhellRPM = (dir.y - dir.x * 2)*_maxRPM;
-		float brake = _brake;
 		foreach ( var wheel in _leftWhels )
 		{
 			// Brake torque is applied on every call, even while driving.
-			wheel.brakeTorque = brake;
+			wheel.brakeTorque = _brake;
 			// An RPM error of 0 maps to 0.5 on the lerp, which is zero torque. An error of
 			// ±_maxRPM/2 gives full torque. Zero input gives no torque.
 			wheel.motorTorque = Mathf.Lerp (-_maxTorque, _maxTorque, Mathf.Clamp((leftWheelRPM - wheel.rpm)/_maxRPM + 0.5f, 0, 1)) * dir.magnitude;
@@ -105,7 +104,7 @@ public class Tank : MonoBehaviour
 		
 		foreach ( var wheel in _rightWhels )
 		{
-			wheel.brakeTorque = brake;
+			wheel.brakeTorque = _brake;
 			wheel.motorTorque = Mathf.Lerp (-_maxTorque, _maxTorque, Mathf.Clamp((rightWhellRPM - wheel.rpm)/_maxRPM + 0.5f, 0, 1)) * dir.magnitude;
 		}
 
